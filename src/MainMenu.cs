@@ -55,6 +55,7 @@ public class MainMenu : MonoBehaviour
         SoundManager.GetInstance().PlayMusic(music);
 
         updateMuteSoundBtn(Profile.LoadSoundMute());
+        if (Profile.LoadShowCredits()) ShowTitles();
 
 	    var profile = Profile.LoadProfile();
 	    if (firstStart)

@@ -163,7 +163,7 @@ public class SelectLevel : MonoBehaviour {
 	
 	void mainMenuClick() {
 		LoadVideo.instance.HideBanner(1);
-		Loader.LoadScene(loaderPrefab, "MainMenuPremium");
+		Loader.LoadScene(loaderPrefab, "MainMenu");
 		System.GC.Collect();
 	}
 	

@@ -92,7 +92,6 @@ public class SimpleButton : MonoBehaviour {
 	public void mouseExit() {
 		pressCorrect();
 		if(enabled  && index != normalFrameIndex) {
-			normalFrameIndex = exatlas.GetIndexByName(over.name);
 			index = normalFrameIndex;
 			changeSprite();
 		}

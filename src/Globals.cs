@@ -1,0 +1,7 @@
+public static class Globals
+{
+    /// <summary>
+    /// While true, ButtonManager sends no pointer events.
+    /// </summary>
+    public static bool inputPaused;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Tells that there is no internet connection.
+/// </summary>
+public class NotInetDialog : CommonDialog
+{
+}

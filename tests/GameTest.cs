@@ -19,10 +19,12 @@ public abstract class GameTest
     }
 
     /// <summary>
-    /// Loads a build scene at once and runs its first frame (Start).
+    /// Loads a build scene at once, after the splash's objects that stay (the sound manager with its
+    /// clips), and runs its first frame (Start).
     /// </summary>
     protected static void Load(int index)
     {
+        Host.LoadNow(0);
         Host.LoadNow(index);
         Host.Frame(Program.FRAME);
     }

@@ -31,16 +31,8 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static T Get<T>(string key, T def) => Host.Prefs.TryGetValue(key, out var v) && v is T t ? t : def;
-        public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-        public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
+        public static int GetInt(string key, int defaultValue = 0) => Host.Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => Host.Prefs[key] = value;
-        public static void SetFloat(string key, float value) => Host.Prefs[key] = value;
-        public static void SetString(string key, string value) => Host.Prefs[key] = value;
-        public static bool HasKey(string key) => Host.Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => Host.Prefs.Remove(key);
-        public static void Save() { }
     }
 
     public class AudioClip : Object { }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Engine.Clone(original, null, default);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation);
         public static void Destroy(Object o) { if (o is GameObject || o is Component) Engine.destroys.Add(o); }
         public static void DontDestroyOnLoad(Object o) { var g = o as GameObject ?? (o as Component)?.gameObject; if (g != null) g.keep = true; }
         public static T[] FindObjectsOfType<T>() where T : Object

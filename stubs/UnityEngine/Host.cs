@@ -89,13 +89,19 @@ namespace UnityEngine
             if (r is IEnumerator e) mb.StartCoroutine(e);
         }
 
-        internal static Component Add(GameObject g, Type t)
+        static Component New(GameObject g, Type t)
         {
             var c = (Component)Activator.CreateInstance(t, true);
             c.go = g;
             c.born = frame;
             g.comps.Add(c);
             if (!g.prefab) comps.Add(c);
+            return c;
+        }
+
+        internal static Component Add(GameObject g, Type t)
+        {
+            var c = New(g, t);
             if (!building && !g.prefab && g.activeInHierarchy) Awake(c);
             return c;
         }
@@ -150,11 +156,7 @@ namespace UnityEngine
             foreach (var c in s.comps)
             {
                 if (c is Transform) continue;
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
-                n.go = g;
-                n.born = frame;
-                g.comps.Add(n);
-                comps.Add(n);
+                var n = New(g, c.GetType());
                 map[c] = n;
                 pairs.Add((c, n));
             }

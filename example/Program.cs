@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -10,15 +12,34 @@ public static class Program
 {
     public const float FRAME = 1f / 60f;
 
+    /// <summary>
+    /// The PlayerPrefs that the device keeps between runs, in the lines that the prefs command prints.
+    /// </summary>
+    public const string PREFS_FILE = "prefs.txt";
+
     public static void Main()
     {
         Scenes.Setup();
         Host.Print = Console.WriteLine;
+        if (File.Exists(PREFS_FILE))
+        {
+            foreach (string pref in File.ReadAllLines(PREFS_FILE))
+            {
+                string[] kv = pref.Split(" = ");
+                Host.Prefs[kv[0]] = int.Parse(kv[1], CultureInfo.InvariantCulture);
+            }
+        }
         Host.LoadNow(0);
         string line;
-        while ((line = Console.ReadLine()) != null && Run(line))
+        while (!Host.quit && (line = Console.ReadLine()) != null && Run(line))
         {
         }
+        File.WriteAllLines(PREFS_FILE, Prefs());
+    }
+
+    static IEnumerable<string> Prefs()
+    {
+        return Host.Prefs.OrderBy(p => p.Key).Select(p => p.Key + " = " + p.Value);
     }
 
     static float F(string s)
@@ -80,9 +101,9 @@ public static class Program
                 }
                 break;
             case "prefs":
-                foreach (var p in Host.Prefs.OrderBy(p => p.Key))
+                foreach (string pref in Prefs())
                 {
-                    Console.WriteLine(p.Key + " = " + p.Value);
+                    Console.WriteLine(pref);
                 }
                 break;
             default:
@@ -94,7 +115,7 @@ public static class Program
 
     /// <summary>
     /// One line an active object: its place in the hierarchy, its position in screen pixels (what
-    /// click takes), frame or text, alpha.
+    /// click takes), z turn in whole degrees where it is not 0, frame or text, alpha.
     /// </summary>
     static void Show(Transform t, int depth)
     {
@@ -114,7 +135,8 @@ public static class Program
             what = " \"" + f.text + "\"" + (f.enabled ? string.Empty : " (hidden)");
         }
         Vector3 p = t.position - Camera.main.transform.position;
-        Console.WriteLine(new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.#}, {1:0.#})", p.x + Screen.width / 2, p.y + Screen.height / 2) + what);
+        int turn = (int)Math.Round(t.rotation.eulerAngles.z) % 360;
+        Console.WriteLine(new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.#}, {1:0.#})", p.x + Screen.width / 2, p.y + Screen.height / 2) + (turn != 0 ? " r=" + turn : string.Empty) + what);
         foreach (Transform child in t)
         {
             Show(child, depth + 1);

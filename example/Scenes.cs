@@ -207,6 +207,7 @@ public static class Scenes
         block.tag = "Block";
         block.sound = Clip("blockHit");
         block.moveOffset = new Vector2(100, 0);
+        block.rotateSpeed = 90;
 
         GameObject breakGroup = Obj("BreakGroup", 250, 0);
         BlockBreak bb = Box(Sprite("BlockBreak", 0, 0, "block", breakGroup).gameObject.AddComponent<BlockBreak>(), 120, 30);
@@ -225,6 +226,7 @@ public static class Scenes
 
         Block sliderBlock = Box(Sprite("Slider", -250, 50, "block").gameObject.AddComponent<Block>(), 100, 30);
         sliderBlock.tag = "Block";
+        sliderBlock.rotateAngle = 30;
         BlockSlider slider = sliderBlock.gameObject.AddComponent<BlockSlider>();
         slider.slideOffset = new Vector2(0, 100);
         slider.speed = 100;

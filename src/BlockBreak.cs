@@ -45,6 +45,7 @@ public class BlockBreak : Block
             timer -= Time.deltaTime;
             if (timer <= 0)
             {
+                timer = 0f;
                 GameObject.Instantiate(destroyPS, parent.position, Quaternion.identity);
                 parent.position = initPos;
                 parent.gameObject.SetActive(false);

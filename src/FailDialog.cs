@@ -78,6 +78,7 @@ public class FailDialog : CommonDialog {
 
     void exitClick()
     {
+        PlayerPrefs.SetInt("getTarakan", 0);
         Close();
         Level.instance.GoToSelectLevel();
     }

@@ -26,7 +26,9 @@ public class PookCounter : MonoBehaviour {
 	    initScale = number.scale;
 	    initScaleSprite = icon.scale;
         initInfSignScale = infinitySign.scale;
-	    // With hideOnZero, starting at 0 hides everything. Otherwise only the number is hidden.
+	    // With hideOnZero, starting at 0 hides everything. Otherwise only the number is hidden: no
+	    // count is shown yet, so this Set(0) is not skipped as a repeat.
+	    oldCounter = int.MinValue;
 	    Set(0);
 	}
 

@@ -52,8 +52,6 @@ public class SelectLevel : MonoBehaviour {
 		}
 
 
-		PlayerPrefs.SetInt ("getTarakan", 0);
-
 		if(PlayerPrefs.GetInt ("getTarakan")==1)
 		{
 			videoBtn.gameObject.SetActive(false);
@@ -89,9 +87,8 @@ public class SelectLevel : MonoBehaviour {
             lastLevel--;
         }
 		page = lastLevel / 16;
-		// Index of the last page, 16 levels per page. With 40 levels, 39/16 + 0.5 = 2.94, which
-		// rounds to 3, minus 1 gives 2, so pages 0..2.
-		countPages = Mathf.RoundToInt((GamePrefs.instance.countLevels - 1) * 1.0f / 16 + 0.5f) - 1;
+		// Index of the last page, 16 levels per page. With 40 levels, 39/16 gives 2, so pages 0..2.
+		countPages = (GamePrefs.instance.countLevels - 1) / 16;
 		updateNavigateBtns();
 
 		SoundManager.GetInstance().PlayMusic(music);

@@ -135,7 +135,7 @@ public class SimpleButton : MonoBehaviour {
 		if(onMouseClickParam != null) {
 			onMouseClickParam(this);
 		}
-		if(index != normalFrameIndex) {
+		if(index != normalFrameIndex && index != disableIndex) {
 			index = normalFrameIndex;
 			changeSprite();
 		}

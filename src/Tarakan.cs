@@ -410,7 +410,7 @@ public class Tarakan : MonoBehaviour
         if (Mathf.Abs(angle) > GamePrefs.instance.MAX_ANGLE_TO_DIRECT_FORCE)
         {
             float rangle = GamePrefs.instance.MAX_ANGLE_TO_DIRECT_FORCE * Mathf.Deg2Rad;
-            dir = new Vector3(Mathf.Cos(rangle), Mathf.Sin(rangle), 0);
+            dir = new Vector3(Mathf.Sin(rangle), Mathf.Cos(rangle), 0);
             if (angle < 0)
             {
                 dir.x *= -1;

@@ -98,13 +98,12 @@ public class WinDialog : CommonDialog
             if (alpha > 1.0f)
             {
                 direct = -1;
-                placeNum.setAlpha(alpha);
             }
             if (alpha < 0f)
             {
                 direct = 1;
-                placeNum.setAlpha(alpha);
             }
+            placeNum.setAlpha(alpha);
         }
         
     }
@@ -141,6 +140,7 @@ public class WinDialog : CommonDialog
 
     void exitClick()
     {
+        PlayerPrefs.SetInt("getTarakan", 0);
         Close();
         Level.instance.GoToSelectLevel();
     }

@@ -84,6 +84,12 @@ public class LevelTests : GameTest
         Assert.Equal(new Vector3(250, 0, 0), group.position);
         Assert.True(Shown("BreakFX(Clone)"));
         Assert.Contains("sound: break", printed);
+
+        // Shown again, as a switch block does, it breaks again on the next hit.
+        Run("wait 1");
+        group.gameObject.SetActive(true);
+        Run("click 762 384", "wait 2");
+        Assert.False(group.gameObject.activeSelf);
     }
 
     [Fact]
@@ -172,6 +178,12 @@ public class LevelTests : GameTest
         Run("click 900 700");
         Assert.Equal(v.x, body.velocity.x);
         Near(v.y - 20, body.velocity.y);
+
+        // A steeper flight is turned to the largest angle from straight up.
+        Load(4);
+        GamePrefs.instance.MAX_ANGLE_TO_DIRECT_FORCE = 30;
+        Run("click 512 534", "wait 1.1", "click 900 700");
+        Near(30, Tarakan.UpAngle(Body(L.selectedTarakan).velocity));
     }
 
     [Fact]

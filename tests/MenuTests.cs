@@ -98,6 +98,13 @@ public class MenuTests : GameTest
         Assert.True(Exists("Credits(Clone)"));
         Run("wait 0.6");
         Assert.False(Exists("Credits(Clone)"));
+
+        // The text starts startY below the camera, wherever the camera stands, and rises from there.
+        Profile.SaveShowCredits(true);
+        Host.LoadNow(1);
+        Camera.main.transform.position = new Vector3(0, 100, 0);
+        Run("wait 0.1");
+        Assert.InRange(GameObject.Find("Credits(Clone)/Titres").transform.position.y, -210, -190);
     }
 
     [Fact]
@@ -148,6 +155,15 @@ public class MenuTests : GameTest
         Load(2);
         Assert.Equal("17", Get<LevelButton>("lvl1").numTxt.text);
         Assert.Equal("levelWon", Frame(Get<LevelButton>("lvl16").sprite));
+
+        // With 33 levels a third page holds the last one, and next shows its disabled frame there.
+        Host.LoadNow(2);
+        SimpleButton next = Get<SimpleButton>("NextBtn");
+        next.disable = new Texture2D { name = "lock" };
+        GamePrefs.instance.countLevels = 33;
+        Run("click 62 384", "click 962 384");
+        Assert.Equal("33", Get<LevelButton>("lvl1").numTxt.text);
+        Assert.Equal("lock", Frame(next.sprite));
     }
 
     [Fact]
@@ -161,9 +177,14 @@ public class MenuTests : GameTest
         Assert.False(select.videoBtn.gameObject.activeSelf);
         Assert.True(select.videoSuc.activeSelf);
 
+        // Kept through the main menu until a level uses it, then cleared on leaving that level.
+        Load(2);
+        Assert.True(Get<SelectLevel>("SelectLevel").videoSuc.activeSelf);
         Run("click 212 634", "wait 0.1");
         Assert.Equal("lv1", Scene());
         Assert.Equal(4, Level.instance.tarakans.Count);
+        Run("click 42 20", "wait 1", "click 92 20", "wait 1", "click 142 20", "wait 1", "click 192 20", "wait 1", "click 312 134", "wait 0.1");
+        Assert.True(Get<SelectLevel>("SelectLevel").videoBtn.gameObject.activeSelf);
     }
 
     [Fact]

@@ -154,7 +154,7 @@ public class Level : MonoBehaviour
     public void OnDieTarakan(Tarakan t)
     {
         tarakans.Remove(t);
-        t.ProcessAchievments();
+        t.ProcessAchievements();
         selectedTarakan = null;
         UpdatePookCounter();
     }

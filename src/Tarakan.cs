@@ -57,12 +57,12 @@ public class Tarakan : MonoBehaviour
 
     private Rigidbody rb;
 
-    private bool isInfinitGotted = false;
+    private bool isInfinityGotten = false;
 
     private Vector3 oldPos;
     private int lastMoveZeroCount = 0;
 
-    int temp = 0;
+    int slowHitCounter = 0;
 
     /// <summary>
     /// Must run before the insect is used, since touch hit-testing and the physics fields depend on
@@ -162,12 +162,12 @@ public class Tarakan : MonoBehaviour
         else
         {
             // The infinite boost is granted once, on the first frame selection is allowed.
-            if (isInfinityPook && !isInfinitGotted)
+            if (isInfinityPook && !isInfinityGotten)
             {
                 if (Level.instance.IsAllowSelect())
                 {
-                    isInfinitGotted = true;
-                    StartCoroutine(GetInfinytPook());
+                    isInfinityGotten = true;
+                    StartCoroutine(GetInfinityPook());
                 }
             }
         }
@@ -183,7 +183,7 @@ public class Tarakan : MonoBehaviour
         }
     }
 
-    IEnumerator GetInfinytPook()
+    IEnumerator GetInfinityPook()
     {
         canPlaySound = true;
         PlaySound(GamePrefs.instance.gotInfSound, false);
@@ -307,7 +307,7 @@ public class Tarakan : MonoBehaviour
             {
                 // After 5 or more hits on new blocks with horizontal speed under 1, the insect is
                 // thrown at 100 towards the other side of x = 0.
-                if (temp >= 5)
+                if (slowHitCounter >= 5)
                 {
                     if (Mathf.Abs(rb.velocity.x) < 1f)
                     {
@@ -316,13 +316,13 @@ public class Tarakan : MonoBehaviour
                             rb.velocity = new Vector3(-100, rb.velocity.y, 0);
                         else
                             rb.velocity = new Vector3(100, rb.velocity.y, 0);
-                        temp = 0;
+                        slowHitCounter = 0;
                     }
                 }
 
                 if (Mathf.Abs(rb.velocity.x) < 1f)
                 {
-                    temp++;
+                    slowHitCounter++;
                 }
 
                 blockClickCounter = 0;
@@ -530,11 +530,11 @@ public class Tarakan : MonoBehaviour
         GetComponent<Collider>().isTrigger = false;
 
         // Launch happens on the z = 0 plane, and that point is measured for the gravity distance.
-        Vector3 zero = transform.position;
-        zero.z = 0;
-        transform.position = zero;
+        Vector3 startPos = transform.position;
+        startPos.z = 0;
+        transform.position = startPos;
 
-        fireStartPos = zero;
+        fireStartPos = startPos;
 
         stuntController.Fire();
         SwitchTracer(true);
@@ -605,13 +605,13 @@ public class Tarakan : MonoBehaviour
             int spriteID = sprites[1].atlas.GetIndexByName(spriteName);
             sprites[0].SetSprite(sprites[1].atlas, spriteID);
 
-            exSprite kyak = sprites[1];
-            kyak.SetSprite(kyak.atlas, kyak.atlas.GetIndexByName("bug_pyatno"));
-            kyak.transform.localPosition = new Vector3(0, 0, 15f);
-            kyak.transform.Rotate(Vector3.forward, UnityEngine.Random.Range(0, 360), Space.Self);
-            kyak.transform.localScale *= UnityEngine.Random.Range(1f, 1.3f);
+            exSprite splat = sprites[1];
+            splat.SetSprite(splat.atlas, splat.atlas.GetIndexByName("bug_pyatno"));
+            splat.transform.localPosition = new Vector3(0, 0, 15f);
+            splat.transform.Rotate(Vector3.forward, UnityEngine.Random.Range(0, 360), Space.Self);
+            splat.transform.localScale *= UnityEngine.Random.Range(1f, 1.3f);
             // The splat is unparented so it stays after the insect falls away.
-            kyak.transform.parent = null;
+            splat.transform.parent = null;
         }
         if (deadPS)
         {
@@ -648,7 +648,7 @@ public class Tarakan : MonoBehaviour
         OnDead();
     }
 
-    public void ProcessAchievments()
+    public void ProcessAchievements()
     {
         float scores = Level.instance.gui.GetJuryScores();
         // Jury score of 30 or more and exactly zero each earn an achievement; anything between

@@ -78,9 +78,9 @@ public class LoadVideo : MonoBehaviour
 
 
 
-		foreach (Transform posgroc in positionGroup.transform)
+		foreach (Transform slot in positionGroup.transform)
 		{
-			foreach (Transform tarak in posgroc)
+			foreach (Transform tarak in slot)
 			{
 				// This insect sits 12 higher in its slot than the others.
 				if (tarak.name == "Tarakan5_Riuccio(Clone)" || tarak.name == "Tarakan5_Riuccio")

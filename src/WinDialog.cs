@@ -33,7 +33,7 @@ public class WinDialog : CommonDialog
     public Color botColor;
     public float animatedSpeed = 1.0f;
 
-    exSprite placeNum;
+    exSprite placeMarker;
     bool startPlaceAnimation = false;
     private float alpha;
 
@@ -103,7 +103,7 @@ public class WinDialog : CommonDialog
             {
                 direct = 1;
             }
-            placeNum.setAlpha(alpha);
+            placeMarker.setAlpha(alpha);
         }
         
     }
@@ -173,7 +173,7 @@ public class WinDialog : CommonDialog
         int gamerScore = Level.instance.stats.scores;
 
         placeVal = 1;
-        placeNum = place1;
+        placeMarker = place1;
 
         // All three slots go back to normal colours first, so only the player's slot keeps the
         // gamer colours.
@@ -191,7 +191,7 @@ public class WinDialog : CommonDialog
         {
             fillScore(score2, gamerScore);
             placeVal = 2;
-            placeNum = place2;
+            placeMarker = place2;
 
             place1.gameObject.SetActive(false);
             place3.gameObject.SetActive(false);
@@ -200,13 +200,13 @@ public class WinDialog : CommonDialog
         {
             fillScore(score3, gamerScore);
             placeVal = 3;
-            placeNum = place3;
+            placeMarker = place3;
 
             place1.gameObject.SetActive(false);
             place2.gameObject.SetActive(false);
         }
 
-        placeNum.gameObject.SetActive(true);
+        placeMarker.gameObject.SetActive(true);
 
         exSprite gamerPlace = tarakan1;
         if (placeVal == 2)

@@ -54,7 +54,7 @@ public class CommonDialog : MonoBehaviour {
 
     public static CommonDialog ShowDialog(CommonDialog dialogType, DialogEvent closeDialog)
     {
-        CommonDialog wnd = (CommonDialog)Instantiate(dialogType);
+        CommonDialog wnd = Instantiate(dialogType);
         wnd.transform.parent = Camera.main.transform;
         wnd.transform.localPosition = new Vector3(0, 0, wnd.transform.position.z);
         // Assigned after Instantiate, so Awake and Init have already run without the callback. It

@@ -158,7 +158,7 @@ public class MainMenu : MonoBehaviour
     {
         // Menu buttons are hidden while credits roll. Credits calls HideCredits when it closes.
         ShowBtns(false);
-        Credits credits = (Credits)Instantiate(creditsPf);
+        Credits credits = Instantiate(creditsPf);
         credits.scene = this;
     }
 

@@ -66,11 +66,11 @@ public class SelectLevel : MonoBehaviour {
 	   Debug.Log(PlayerPrefs.GetInt ("getTarakan"));
 
 		buttons = Utils.fillButtons();
-		nextBtn.onMouseClick = new SimpleButton.ObjectDelegate(nextClick);
-		backBtn.onMouseClick = new SimpleButton.ObjectDelegate(backClick);
-		mainMenuBtn.onMouseClick = new SimpleButton.ObjectDelegate(mainMenuClick);
+		nextBtn.onMouseClick = nextClick;
+		backBtn.onMouseClick = backClick;
+		mainMenuBtn.onMouseClick = mainMenuClick;
 
-		videoBtn.onMouseClick = new SimpleButton.ObjectDelegate(RewardVideo);
+		videoBtn.onMouseClick = RewardVideo;
 
 
 		buttonManager = new ButtonManager(buttons);
@@ -173,7 +173,7 @@ public class SelectLevel : MonoBehaviour {
 		int levelNum = page * 16 + 1;
 		foreach(SimpleButton b in  buttons) {
 			if(b is LevelButton) {
-				LevelButton lb = ((LevelButton)b);
+				LevelButton lb = (LevelButton)b;
 
 				if(levelNum > GamePrefs.instance.countLevels) {
 					lb.gameObject.SetActive(false);

@@ -21,10 +21,9 @@ public class Credits : MonoBehaviour
 	    titres = GetComponentInChildren<exSpriteFont>();
         // Puts the text startY below the camera's vertical position, in front at z -10.
         titres.gameObject.transform.position = new Vector3(0, Camera.main.transform.position.y - startY,-10);
-        Vector2 pos = new Vector2(0, shift);
         // A relative tween moves the text up by shift over titresTime. It closes when it ends, or
         // earlier on any click.
-        HOTween.To(titres.transform, titresTime, new TweenParms().Prop("localPosition", (Vector3)pos, true).Ease(moveType).OnComplete(Close));
+        HOTween.To(titres.transform, titresTime, new TweenParms().Prop("localPosition", new Vector3(0, shift), true).Ease(moveType).OnComplete(Close));
     }
 
     void Update()

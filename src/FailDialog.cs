@@ -97,8 +97,7 @@ public class FailDialog : CommonDialog {
         score3.text = Level.instance.place3Score + string.Empty;
 
 
-        int scores = Level.instance.stats.scores;
-        scoreGamer.text = scores + string.Empty;
+        scoreGamer.text = Level.instance.stats.scores + string.Empty;
     }
 
 }

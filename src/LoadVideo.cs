@@ -60,7 +60,7 @@ public class LoadVideo : MonoBehaviour
 		Level.instance.isShowVideo = true;
 		// The new insect goes into the first empty slot under positionGroup; with no empty slot it
 		// stays unparented at the origin.
-		go = Instantiate(ldeo_tarakans[Random.Range(0, ldeo_tarakans.Count)], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+		go = Instantiate(ldeo_tarakans[Random.Range(0, ldeo_tarakans.Count)], Vector3.zero, Quaternion.identity) as GameObject;
 		Level.instance.tarakans.Add(go.GetComponent<Tarakan>());
 
 		go.GetComponent<Tarakan>().Init();

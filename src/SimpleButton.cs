@@ -12,9 +12,9 @@ public class SimpleButton : MonoBehaviour {
 	public Texture2D press;
 	public Texture2D disable;
 
-	public Color overColor = new Color (1, 1, 1, 1);
-	public Color pressColor = new Color (1, 1, 1, 1);
-	public Color disableColor = new Color (1, 1, 1, 1);
+	public Color overColor = Color.white;
+	public Color pressColor = Color.white;
+	public Color disableColor = Color.white;
 	
 	public bool clickShift = true;
 	public AudioClip sound;

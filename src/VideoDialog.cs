@@ -88,7 +88,6 @@ public class VideoDialog : CommonDialog
         Level.instance.isShowVideo = true;
         Level.instance.tryRestoreTarakan = true;
 
-        int num = Level.GetLevelNumFromLoadedLevelIndex();
         Close();
 
         parentDialog.Close();
